@@ -82,20 +82,14 @@ public class ArchivedDialog
 {
     public string text;
 
-    public ArchivedDialog(string text, string title = null, Faction relatedFaction = null)
-    {
-        this.text = text;
-    }
+    public ArchivedDialog(string text, string title = null, Faction relatedFaction = null) => this.text = text;
 }
 
 public static class Messages
 {
     public static readonly List<string> liveMessages = new List<string>();
 
-    public static void Message(string text, MessageTypeDef def, bool historical = true)
-    {
-        liveMessages.Add(text);
-    }
+    public static void Message(string text, MessageTypeDef def, bool historical = true) => liveMessages.Add(text);
 }
 
 public static class Log

@@ -16,8 +16,5 @@ public static class SoundStarter
 
     public static void PlayOneShot(this SoundDef soundDef, SoundInfo info) => played.Add(soundDef);
 
-    public static void PlayOneShotOnCamera(this SoundDef soundDef, Map onlyThisMap = null)
-    {
-        played.Add(soundDef);
-    }
+    public static void PlayOneShotOnCamera(this SoundDef soundDef, Map onlyThisMap = null) => played.Add(soundDef);
 }

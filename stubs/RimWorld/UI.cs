@@ -23,10 +23,7 @@ public abstract class Window
 
     public abstract void DoWindowContents(Rect inRect);
 
-    public virtual void Close(bool doCloseSound = true)
-    {
-        Find.WindowStack.TryRemove(this, doCloseSound);
-    }
+    public virtual void Close(bool doCloseSound = true) => Find.WindowStack.TryRemove(this, doCloseSound);
 
     public virtual void PostClose()
     {
@@ -131,7 +128,7 @@ public class DiaOption
     }
 }
 
-/// <summary>Draws controls.</summary>
+/// <summary>Draws controls: each texture and label drawn is kept for the host to read.</summary>
 public static class Widgets
 {
     public static readonly List<(Rect rect, Texture2D texture)> drawnTextures = new List<(Rect, Texture2D)>();
@@ -147,10 +144,7 @@ public static class Widgets
 
     public static void Label(Rect rect, string label) => drawnLabels.Add(label);
 
-    public static void BeginScrollView(Rect outRect, ref Vector2 scrollPosition, Rect viewRect, bool showScrollbars = true)
-    {
-        GUI.BeginGroup(outRect);
-    }
+    public static void BeginScrollView(Rect outRect, ref Vector2 scrollPosition, Rect viewRect, bool showScrollbars = true) => GUI.BeginGroup(outRect);
 
     public static void EndScrollView() => GUI.EndGroup();
 }
