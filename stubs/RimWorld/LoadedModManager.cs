@@ -18,18 +18,16 @@ namespace Verse;
 public static class LoadedModManager
 {
     public static string RootDir;
-    public static List<Assembly> assemblies = new List<Assembly> { typeof(Def).Assembly };
-
-    public static IEnumerable<Type> AllTypes => assemblies.SelectMany(a => a.GetTypes());
+    public static List<Type> AllTypes = typeof(Def).Assembly.GetTypes().ToList();
 
     public static void LoadMod(string rootDir)
     {
         Log.Errors.Clear();
         LoadedModManager.RootDir = Path.GetFullPath(rootDir);
-        LoadedModManager.assemblies = new List<Assembly> { typeof(Def).Assembly };
+        LoadedModManager.AllTypes = typeof(Def).Assembly.GetTypes().ToList();
         foreach (string file in Directory.GetFiles(Path.Combine(LoadedModManager.RootDir, "Assemblies"), "*.dll"))
         {
-            LoadedModManager.assemblies.Add(Assembly.Load(AssemblyName.GetAssemblyName(file)));
+            LoadedModManager.AllTypes.AddRange(Assembly.Load(AssemblyName.GetAssemblyName(file)).GetTypes());
         }
         List<Action> crossRefs = new List<Action>();
         foreach (string file in Directory.GetFiles(Path.Combine(LoadedModManager.RootDir, "Defs"), "*.xml", SearchOption.AllDirectories))
@@ -56,6 +54,9 @@ public static class LoadedModManager
             }
         }
     }
+
+    /// <summary>One instance of every concrete subclass of T loaded, as the game makes map and world components.</summary>
+    public static List<T> MakeAll<T>(object owner) => AllTypes.Where(t => t.IsSubclassOf(typeof(T)) && !t.IsAbstract).Select(t => (T)Activator.CreateInstance(t, owner)).ToList();
 
     public static Type FindType(string name) => AllTypes.FirstOrDefault(t => t.FullName == name || (!name.Contains(".") && t.Name == name));
 

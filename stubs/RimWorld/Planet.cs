@@ -1,7 +1,5 @@
 // A plain stand-in for RimWorld and Unity, there so this mod builds and runs here.
-using System;
 using System.Collections.Generic;
-using System.Linq;
 using RimWorld.QuestGen;
 using Verse;
 using Verse.Grammar;
@@ -13,7 +11,7 @@ public class World
 {
     public List<WorldComponent> components;
 
-    public World() => this.components = LoadedModManager.AllTypes.Where(t => t.IsSubclassOf(typeof(WorldComponent)) && !t.IsAbstract).Select(t => (WorldComponent)Activator.CreateInstance(t, this)).ToList();
+    public World() => this.components = LoadedModManager.MakeAll<WorldComponent>(this);
 }
 
 public abstract class WorldComponent

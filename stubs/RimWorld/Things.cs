@@ -142,7 +142,7 @@ public class Map
     {
         this.Size = size;
         this.mapPawns = new MapPawns { map = this };
-        this.components = LoadedModManager.AllTypes.Where(t => t.IsSubclassOf(typeof(MapComponent)) && !t.IsAbstract).Select(t => (MapComponent)Activator.CreateInstance(t, this)).ToList();
+        this.components = LoadedModManager.MakeAll<MapComponent>(this);
         Find.Maps.Add(this);
     }
 
