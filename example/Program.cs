@@ -21,7 +21,7 @@ Console.WriteLine($"1. components: map {string.Join(", ", map.components.Select(
 
 // 2. The scenario editor: the text is typed into the part, which is saved and loaded into a new part.
 ScenPart part = ScenarioMaker.MakeScenPart(DefDatabase<ScenPartDef>.GetNamed("ExC_GameStartDialog"));
-foreach (char c in args.Length > 0 ? args[0] : "ようこそ、ねこの世界へ！")
+foreach (char c in "ようこそ、ねこの世界へ！")
 {
     Event.current = new Event { type = EventType.KeyDown, character = c };
     part.DoEditInterface(new Listing_ScenEdit());
@@ -59,7 +59,7 @@ ThingDef human = new ThingDef { defName = "Human", label = "human" };
 DefDatabase<ThingDef>.Add(human);
 DefDatabase<PawnKindDef>.Add(new PawnKindDef { defName = "Colonist", race = human });
 Pawn colonist = (Pawn)GenSpawn.Spawn(PawnGenerator.GeneratePawn(PawnKindDef.Named("Colonist"), Faction.OfPlayer), new IntVec3(10, 0, 10), map);
-string[] races = args.Length > 1 ? args.Skip(1).ToArray() : new[] { "ExC_NEKO_Shiro", "ExC_NEKO_Kuro", "ExC_NEKO_Mike" };
+string[] races = { "ExC_NEKO_Shiro", "ExC_NEKO_Kuro", "ExC_NEKO_Mike" };
 for (int i = 0; i <= races.Length; i++)
 {
     Pawn cat = PawnGenerator.GeneratePawn(PawnKindDef.Named(races[i % races.Length]), i < races.Length ? Faction.OfPlayer : new Faction());

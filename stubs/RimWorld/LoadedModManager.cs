@@ -18,7 +18,7 @@ namespace Verse;
 public static class LoadedModManager
 {
     public static string RootDir;
-    public static List<Type> AllTypes = typeof(Def).Assembly.GetTypes().ToList();
+    public static List<Type> AllTypes;
 
     public static void LoadMod(string rootDir)
     {
