@@ -94,11 +94,22 @@ namespace ExtendTheCat
                 return;
             }
             // The target is cast to Pawn here; only the name, health and training are carried over
-            // to the new pawn.
+            // to the new pawn, whose own trackers keep pointing at it.
             Pawn Another = target as Pawn;
             pawn.Name = Another.Name;
-            pawn.health = Another.health;
-            pawn.training = Another.training;
+            pawn.health.RemoveAllHediffs();
+            foreach (Hediff hediff in Another.health.hediffSet.hediffs)
+            {
+                hediff.pawn = pawn;
+                pawn.health.AddHediff(hediff, hediff.Part);
+            }
+            foreach (TrainableDef td in DefDatabase<TrainableDef>.AllDefs)
+            {
+                if (Another.training.HasLearned(td))
+                {
+                    pawn.training.Train(td, null, true);
+                }
+            }
             IntVec3 pos = Another.Position;
             // The old pawn is destroyed before the new one spawns, freeing the cell for it.
             Another.Destroy();

@@ -247,7 +247,7 @@ namespace ExtendTheCat
                                     this.WhitePosition.y = 220;
                                     this.WhiteCat = ContentFinder<UnityEngine.Texture2D>.Get("Things/Pawn/Animal/NEKO/Shiro_east", true);
                                     this.MikeCat = ContentFinder<UnityEngine.Texture2D>.Get("Things/Pawn/Animal/NEKO/Mike_west", true);
-                                    this.MikePack = ContentFinder<UnityEngine.Texture2D>.Get("Things/Pawn/Animal/NEKO/Mike_west", true);
+                                    this.MikePack = ContentFinder<UnityEngine.Texture2D>.Get("Things/Pawn/Animal/NEKO/AngelPack_west", true);
                                     // The first random cat is always Ash; later turns pick a
                                     // random name.
                                     this.RandomCatName = "Things/Pawn/Animal/NEKO/" + RandomName.Ash.ToString() + "_west";
@@ -382,8 +382,8 @@ namespace ExtendTheCat
                                 this.RandomPosition.y += 0.15f;
                                 if (this.RandomPosition.x <= -190)
                                 {
-                                    // Next(0, 10) picks an index from 0 to 9 of the name enum.
-                                    this.RandomCatName = "Things/Pawn/Animal/NEKO/" + ((RandomName)Enum.ToObject(typeof(RandomName), this.rad.Next(0, 10))).ToString() + "_east";
+                                    // Next(0, 11) picks an index from 0 to 10 of the name enum.
+                                    this.RandomCatName = "Things/Pawn/Animal/NEKO/" + ((RandomName)Enum.ToObject(typeof(RandomName), this.rad.Next(0, 11))).ToString() + "_east";
                                     this.RandomCat = ContentFinder<UnityEngine.Texture2D>.Get(this.RandomCatName, true);
                                     this.RandomPosition.y = this.rad.Next(100, 200);
                                     this.RandomMoveStage = 1;
@@ -394,7 +394,7 @@ namespace ExtendTheCat
                                 this.RandomPosition.y -= 0.3f;
                                 if (this.RandomPosition.x >= 670)
                                 {
-                                    this.RandomCatName = "Things/Pawn/Animal/NEKO/" + ((RandomName)Enum.ToObject(typeof(RandomName), this.rad.Next(0, 10))).ToString() + "_west";
+                                    this.RandomCatName = "Things/Pawn/Animal/NEKO/" + ((RandomName)Enum.ToObject(typeof(RandomName), this.rad.Next(0, 11))).ToString() + "_west";
                                     this.RandomCat = ContentFinder<UnityEngine.Texture2D>.Get(this.RandomCatName, true);
                                     this.RandomPosition.y = this.rad.Next(350, 500);
                                     this.RandomMoveStage = 0;

@@ -28,8 +28,9 @@ namespace ExtendTheCat
             part.things = new ThingOwner<Thing>(part);
             part.things.TryAddRangeOrTransfer(list, false);
             CommonFunction.CommonFunc.OutputDebugMessage(GenLabel.ThingsLabel(list, "  - "));
-            // The label and value are built from the same list that was added, so the description
-            // always matches the stash.
+            // The base call's rules describe what it discarded; the label and value are built from
+            // the same list that was added, so the description always matches the stash.
+            outExtraDescriptionRules.RemoveAll(r => r.keyword == "itemStashContents" || r.keyword == "itemStashContentsValue");
             outExtraDescriptionRules.Add(new Rule_String("itemStashContents", GenLabel.ThingsLabel(list, "  - ")));
             outExtraDescriptionRules.Add(new Rule_String("itemStashContentsValue", GenThing.GetMarketValue(list).ToStringMoney()));
         }

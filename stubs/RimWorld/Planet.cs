@@ -1,5 +1,6 @@
 // A plain stand-in for RimWorld and Unity, there so this mod builds and runs here.
 using System.Collections.Generic;
+using System.Linq;
 using RimWorld.QuestGen;
 using Verse;
 using Verse.Grammar;
@@ -50,4 +51,10 @@ public class SitePartWorker
 
 public class SitePartWorker_ItemStash : SitePartWorker
 {
+    public override void Notify_GeneratedByQuestGen(SitePart part, Slate slate, List<Rule> outExtraDescriptionRules, Dictionary<string, string> outExtraDescriptionConstants)
+    {
+        List<Thing> list = part.things.ToList();
+        outExtraDescriptionRules.Add(new Rule_String("itemStashContents", GenLabel.ThingsLabel(list, "  - ")));
+        outExtraDescriptionRules.Add(new Rule_String("itemStashContentsValue", GenThing.GetMarketValue(list).ToStringMoney()));
+    }
 }

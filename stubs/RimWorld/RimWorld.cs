@@ -150,8 +150,17 @@ public class Faction
     public static readonly Faction OfPlayer = new Faction();
 }
 
+public class TrainableDef : Def
+{
+}
+
 public class Pawn_TrainingTracker
 {
+    private readonly HashSet<TrainableDef> learned = new HashSet<TrainableDef>();
+
+    public bool HasLearned(TrainableDef td) => this.learned.Contains(td);
+
+    public void Train(TrainableDef td, Pawn trainer, bool complete = false) => this.learned.Add(td);
 }
 
 public abstract class CompTargetEffect : ThingComp
@@ -163,7 +172,8 @@ public static class PawnGenerator
 {
     public static Pawn GeneratePawn(PawnKindDef kindDef, Faction faction = null)
     {
-        Pawn pawn = new Pawn { def = kindDef.race, kindDef = kindDef, Faction = faction, health = new Pawn_HealthTracker(), training = new Pawn_TrainingTracker() };
+        Pawn pawn = new Pawn { def = kindDef.race, kindDef = kindDef, Faction = faction, training = new Pawn_TrainingTracker() };
+        pawn.health = new Pawn_HealthTracker(pawn);
         pawn.PostMake();
         return pawn;
     }

@@ -100,6 +100,33 @@ public class Pawn : ThingWithComps
 
 public class Pawn_HealthTracker
 {
+    public HediffSet hediffSet;
+
+    public Pawn_HealthTracker(Pawn pawn) => this.hediffSet = new HediffSet { pawn = pawn };
+
+    public void RemoveAllHediffs() => this.hediffSet.hediffs.Clear();
+
+    public void AddHediff(Hediff hediff, BodyPartRecord part = null)
+    {
+        hediff.Part = part;
+        this.hediffSet.hediffs.Add(hediff);
+    }
+}
+
+public class HediffSet
+{
+    public Pawn pawn;
+    public List<Hediff> hediffs = new List<Hediff>();
+}
+
+public class Hediff
+{
+    public Pawn pawn;
+    public BodyPartRecord Part;
+}
+
+public class BodyPartRecord
+{
 }
 
 public static class ThingMaker

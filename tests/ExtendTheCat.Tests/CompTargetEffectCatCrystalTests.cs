@@ -12,17 +12,21 @@ public class CompTargetEffectCatCrystalTests
 {
     private static readonly IntVec3 UserCell = new IntVec3(10, 0, 10);
     private static readonly IntVec3 TargetCell = new IntVec3(12, 0, 12);
+    private static readonly TrainableDef Obedience = new TrainableDef { defName = "Obedience" };
 
     private static Pawn Spawn(Map map, string kind, Faction faction, IntVec3 cell)
     {
         Pawn pawn = PawnGenerator.GeneratePawn(PawnKindDef.Named(kind), faction);
         pawn.Name = new NameSingle("Tama");
+        pawn.health.AddHediff(new Hediff());
+        pawn.training.Train(Obedience, null, true);
         return (Pawn)GenSpawn.Spawn(pawn, cell, map);
     }
 
     private static Map UseCrystal(string targetKind, Faction targetFaction, out Pawn target)
     {
         Map map = TestGame.Start();
+        DefDatabase<TrainableDef>.Add(Obedience);
         Pawn user = Spawn(map, "Colonist", Faction.OfPlayer, UserCell);
         target = Spawn(map, targetKind, targetFaction, TargetCell);
         ThingWithComps crystal = (ThingWithComps)ThingMaker.MakeThing(ThingDef.Named("ExC_CatCrystal"));
@@ -52,8 +56,10 @@ public class CompTargetEffectCatCrystalTests
         Assert.Same(PawnKindDef.Named(evolved), pawn.kindDef);
         Assert.Same(Faction.OfPlayer, pawn.Faction);
         Assert.Same(old.Name, pawn.Name);
-        Assert.Same(old.health, pawn.health);
-        Assert.Same(old.training, pawn.training);
+        Assert.Same(pawn, pawn.health.hediffSet.pawn);
+        Assert.Same(pawn, Assert.Single(pawn.health.hediffSet.hediffs).pawn);
+        Assert.NotSame(old.training, pawn.training);
+        Assert.True(pawn.training.HasLearned(Obedience));
         Assert.False(old.Spawned);
         Assert.DoesNotContain(map.spawnedThings, t => t.def.defName == "ExC_CatCrystal");
     }
