@@ -29,7 +29,7 @@ namespace ExtendTheCat
             }
             CommonFunction.CommonFunc.OutputDebugMessage("進化の処理");
             // Smoke is thrown at the old pawn's position before it is replaced.
-            MoteMaker.ThrowSmoke(new UnityEngine.Vector3(target.Position.x, target.Position.y, target.Position.z), target.Map, 1.5f);
+            MoteMaker.ThrowSmoke(new Vector3(target.Position.x, target.Position.y, target.Position.z), target.Map, 1.5f);
             Pawn pawn;
             // Substring checks run in this order, so a kind whose name contains an earlier pattern
             // takes that earlier branch.

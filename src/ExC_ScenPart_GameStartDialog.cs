@@ -85,13 +85,13 @@ namespace ExtendTheCat
             private int BlackMoveStage = 1;
             private int MikeMoveStage = 1;
 
-            private UnityEngine.Texture2D WhiteCat = null;
-            private UnityEngine.Texture2D WhitePack = null;
-            private UnityEngine.Texture2D BlackCat = null;
-            private UnityEngine.Texture2D BlackPack = null;
-            private UnityEngine.Texture2D MikeCat = null;
-            private UnityEngine.Texture2D MikePack = null;
-            private UnityEngine.Texture2D RandomCat = null;
+            private Texture2D WhiteCat = null;
+            private Texture2D WhitePack = null;
+            private Texture2D BlackCat = null;
+            private Texture2D BlackPack = null;
+            private Texture2D MikeCat = null;
+            private Texture2D MikePack = null;
+            private Texture2D RandomCat = null;
             private string RandomCatName = null;
             /// <summary>
             /// Counts DoWindowContents calls. The scripted intro runs for calls 181 to 1000, and
@@ -186,7 +186,7 @@ namespace ExtendTheCat
                         switch (this.ChiraStage)
                         {
                             case 0:
-                                this.WhiteCat = ContentFinder<UnityEngine.Texture2D>.Get("Things/Pawn/Animal/NEKO/Shiro_east", true);
+                                this.WhiteCat = ContentFinder<Texture2D>.Get("Things/Pawn/Animal/NEKO/Shiro_east", true);
                                 // The cat slides in one unit per call: at call 181, x = -127, and
                                 // at call 230, x = -78, when it meows and stops.
                                 this.WhitePosition.x = this.ChiraTimer - 180 - 128;
@@ -213,7 +213,7 @@ namespace ExtendTheCat
                             case 3:
                                 if (this.ChiraTimer >= 526)
                                 {
-                                    this.WhiteCat = ContentFinder<UnityEngine.Texture2D>.Get("Things/Pawn/Animal/NEKO/Shiro_west", true);
+                                    this.WhiteCat = ContentFinder<Texture2D>.Get("Things/Pawn/Animal/NEKO/Shiro_west", true);
                                     // The cat reappears at the right edge, lower down, facing
                                     // west.
                                     this.WhitePosition.x = 608;
@@ -245,13 +245,13 @@ namespace ExtendTheCat
                                     // east-moving stage.
                                     this.WhitePosition.x = -129;
                                     this.WhitePosition.y = 220;
-                                    this.WhiteCat = ContentFinder<UnityEngine.Texture2D>.Get("Things/Pawn/Animal/NEKO/Shiro_east", true);
-                                    this.MikeCat = ContentFinder<UnityEngine.Texture2D>.Get("Things/Pawn/Animal/NEKO/Mike_west", true);
-                                    this.MikePack = ContentFinder<UnityEngine.Texture2D>.Get("Things/Pawn/Animal/NEKO/AngelPack_west", true);
+                                    this.WhiteCat = ContentFinder<Texture2D>.Get("Things/Pawn/Animal/NEKO/Shiro_east", true);
+                                    this.MikeCat = ContentFinder<Texture2D>.Get("Things/Pawn/Animal/NEKO/Mike_west", true);
+                                    this.MikePack = ContentFinder<Texture2D>.Get("Things/Pawn/Animal/NEKO/AngelPack_west", true);
                                     // The first random cat is always Ash; later turns pick a
                                     // random name.
                                     this.RandomCatName = "Things/Pawn/Animal/NEKO/" + RandomName.Ash.ToString() + "_west";
-                                    this.RandomCat = ContentFinder<UnityEngine.Texture2D>.Get(this.RandomCatName, true);
+                                    this.RandomCat = ContentFinder<Texture2D>.Get(this.RandomCatName, true);
                                     this.ChiraStage += 1;
                                 }
                                 break;
@@ -270,8 +270,8 @@ namespace ExtendTheCat
                                 if (this.WhitePosition.x >= 608)
                                 {
                                     this.CatVoice.PlayOneShot(SoundInfo.InMap(default(TargetInfo)));
-                                    this.WhiteCat = ContentFinder<UnityEngine.Texture2D>.Get("Things/Pawn/Animal/NEKO/Shiro_west", true);
-                                    this.WhitePack = ContentFinder<UnityEngine.Texture2D>.Get("Things/Pawn/Animal/NEKO/ShiroPack_west", true);
+                                    this.WhiteCat = ContentFinder<Texture2D>.Get("Things/Pawn/Animal/NEKO/Shiro_west", true);
+                                    this.WhitePack = ContentFinder<Texture2D>.Get("Things/Pawn/Animal/NEKO/ShiroPack_west", true);
                                     this.WhiteMoveStage = 1;
                                 }
                                 break;
@@ -287,13 +287,13 @@ namespace ExtendTheCat
                                     // white one.
                                     if (this.rad.Next(0, 100) >= 90)
                                     {
-                                        this.WhiteCat = ContentFinder<UnityEngine.Texture2D>.Get("Things/Pawn/Animal/NEKO/Angel_east", true);
+                                        this.WhiteCat = ContentFinder<Texture2D>.Get("Things/Pawn/Animal/NEKO/Angel_east", true);
                                     }
                                     else
                                     {
-                                        this.WhiteCat = ContentFinder<UnityEngine.Texture2D>.Get("Things/Pawn/Animal/NEKO/Shiro_east", true);
+                                        this.WhiteCat = ContentFinder<Texture2D>.Get("Things/Pawn/Animal/NEKO/Shiro_east", true);
                                     }
-                                    this.WhitePack = ContentFinder<UnityEngine.Texture2D>.Get("Things/Pawn/Animal/NEKO/AngelPack_east", true);
+                                    this.WhitePack = ContentFinder<Texture2D>.Get("Things/Pawn/Animal/NEKO/AngelPack_east", true);
                                     // The new height is random; stage 0 keeps it while moving
                                     // right.
                                     this.WhitePosition.y = this.rad.Next(180, 300);
@@ -312,15 +312,15 @@ namespace ExtendTheCat
                                 this.BlackPosition.y += 0.2f;
                                 if (this.BlackPosition.x >= 608)
                                 {
-                                    this.BlackCat = ContentFinder<UnityEngine.Texture2D>.Get("Things/Pawn/Animal/NEKO/Kuro_west", true);
+                                    this.BlackCat = ContentFinder<Texture2D>.Get("Things/Pawn/Animal/NEKO/Kuro_west", true);
                                     // About a 30% chance of KuroPack, otherwise AngelPack.
                                     if (this.rad.Next(0, 100) >= 70)
                                     {
-                                        this.BlackPack = ContentFinder<UnityEngine.Texture2D>.Get("Things/Pawn/Animal/NEKO/KuroPack_west", true);
+                                        this.BlackPack = ContentFinder<Texture2D>.Get("Things/Pawn/Animal/NEKO/KuroPack_west", true);
                                     }
                                     else
                                     {
-                                        this.BlackPack = ContentFinder<UnityEngine.Texture2D>.Get("Things/Pawn/Animal/NEKO/AngelPack_west", true);
+                                        this.BlackPack = ContentFinder<Texture2D>.Get("Things/Pawn/Animal/NEKO/AngelPack_west", true);
                                     }
                                     this.BlackPosition.y = this.rad.Next(100, 200);
                                     this.BlackMoveStage = 1;
@@ -331,8 +331,8 @@ namespace ExtendTheCat
                                 this.BlackPosition.y -= 0.2f;
                                 if (this.BlackPosition.x <= -128)
                                 {
-                                    this.BlackCat = ContentFinder<UnityEngine.Texture2D>.Get("Things/Pawn/Animal/NEKO/Kuro_east", true);
-                                    this.BlackPack = ContentFinder<UnityEngine.Texture2D>.Get("Things/Pawn/Animal/NEKO/AngelPack_east", true);
+                                    this.BlackCat = ContentFinder<Texture2D>.Get("Things/Pawn/Animal/NEKO/Kuro_east", true);
+                                    this.BlackPack = ContentFinder<Texture2D>.Get("Things/Pawn/Animal/NEKO/AngelPack_east", true);
                                     this.BlackPosition.y = this.rad.Next(100, 200);
                                     this.BlackMoveStage = 0;
                                 }
@@ -353,8 +353,8 @@ namespace ExtendTheCat
                                 // stays off-screen longer.
                                 if (this.MikePosition.x >= 730)
                                 {
-                                    this.MikeCat = ContentFinder<UnityEngine.Texture2D>.Get("Things/Pawn/Animal/NEKO/Mike_west", true);
-                                    this.MikePack = ContentFinder<UnityEngine.Texture2D>.Get("Things/Pawn/Animal/NEKO/AngelPack_west", true);
+                                    this.MikeCat = ContentFinder<Texture2D>.Get("Things/Pawn/Animal/NEKO/Mike_west", true);
+                                    this.MikePack = ContentFinder<Texture2D>.Get("Things/Pawn/Animal/NEKO/AngelPack_west", true);
                                     this.MikePosYBase = this.rad.Next(200, 400);
                                     this.MikeMoveStage = 1;
                                 }
@@ -364,8 +364,8 @@ namespace ExtendTheCat
                                 this.MikePosition.y = (float)((Math.Sin(this.MikePosition.x / 480f) * -60) + this.MikePosYBase);
                                 if (this.MikePosition.x <= -220)
                                 {
-                                    this.MikeCat = ContentFinder<UnityEngine.Texture2D>.Get("Things/Pawn/Animal/NEKO/Mike_east", true);
-                                    this.MikePack = ContentFinder<UnityEngine.Texture2D>.Get("Things/Pawn/Animal/NEKO/MikePack_east", true);
+                                    this.MikeCat = ContentFinder<Texture2D>.Get("Things/Pawn/Animal/NEKO/Mike_east", true);
+                                    this.MikePack = ContentFinder<Texture2D>.Get("Things/Pawn/Animal/NEKO/MikePack_east", true);
                                     this.MikePosYBase = this.rad.Next(200, 400);
                                     this.MikeMoveStage = 0;
                                 }
@@ -384,7 +384,7 @@ namespace ExtendTheCat
                                 {
                                     // Next(0, 11) picks an index from 0 to 10 of the name enum.
                                     this.RandomCatName = "Things/Pawn/Animal/NEKO/" + ((RandomName)Enum.ToObject(typeof(RandomName), this.rad.Next(0, 11))).ToString() + "_east";
-                                    this.RandomCat = ContentFinder<UnityEngine.Texture2D>.Get(this.RandomCatName, true);
+                                    this.RandomCat = ContentFinder<Texture2D>.Get(this.RandomCatName, true);
                                     this.RandomPosition.y = this.rad.Next(100, 200);
                                     this.RandomMoveStage = 1;
                                 }
@@ -395,7 +395,7 @@ namespace ExtendTheCat
                                 if (this.RandomPosition.x >= 670)
                                 {
                                     this.RandomCatName = "Things/Pawn/Animal/NEKO/" + ((RandomName)Enum.ToObject(typeof(RandomName), this.rad.Next(0, 11))).ToString() + "_west";
-                                    this.RandomCat = ContentFinder<UnityEngine.Texture2D>.Get(this.RandomCatName, true);
+                                    this.RandomCat = ContentFinder<Texture2D>.Get(this.RandomCatName, true);
                                     this.RandomPosition.y = this.rad.Next(350, 500);
                                     this.RandomMoveStage = 0;
                                 }
