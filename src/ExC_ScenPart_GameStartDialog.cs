@@ -383,7 +383,7 @@ namespace ExtendTheCat
                                 if (this.RandomPosition.x <= -190)
                                 {
                                     // Next(0, 11) picks an index from 0 to 10 of the name enum.
-                                    this.RandomCatName = "Things/Pawn/Animal/NEKO/" + ((RandomName)Enum.ToObject(typeof(RandomName), this.rad.Next(0, 11))).ToString() + "_east";
+                                    this.RandomCatName = "Things/Pawn/Animal/NEKO/" + ((RandomName)this.rad.Next(0, 11)).ToString() + "_east";
                                     this.RandomCat = ContentFinder<Texture2D>.Get(this.RandomCatName, true);
                                     this.RandomPosition.y = this.rad.Next(100, 200);
                                     this.RandomMoveStage = 1;
@@ -394,7 +394,7 @@ namespace ExtendTheCat
                                 this.RandomPosition.y -= 0.3f;
                                 if (this.RandomPosition.x >= 670)
                                 {
-                                    this.RandomCatName = "Things/Pawn/Animal/NEKO/" + ((RandomName)Enum.ToObject(typeof(RandomName), this.rad.Next(0, 11))).ToString() + "_west";
+                                    this.RandomCatName = "Things/Pawn/Animal/NEKO/" + ((RandomName)this.rad.Next(0, 11)).ToString() + "_west";
                                     this.RandomCat = ContentFinder<Texture2D>.Get(this.RandomCatName, true);
                                     this.RandomPosition.y = this.rad.Next(350, 500);
                                     this.RandomMoveStage = 0;
