@@ -125,7 +125,7 @@ namespace ExtendTheCat
             }
 
             private SoundDef CatVoice = SoundDef.Named("Pawn_Cat_Call");
-            private System.Random rad = new System.Random();
+            private System.Random random = new System.Random();
             /// <summary>
             /// Zero until Mike first turns around, so the first pass is centred on y = 0.
             /// </summary>
@@ -285,7 +285,7 @@ namespace ExtendTheCat
                                     this.CatVoice.PlayOneShot(SoundInfo.InMap(default(TargetInfo)));
                                     // About a 10% chance of the Angel sprite instead of the normal
                                     // white one.
-                                    if (this.rad.Next(0, 100) >= 90)
+                                    if (this.random.Next(0, 100) >= 90)
                                     {
                                         this.WhiteCat = ContentFinder<Texture2D>.Get("Things/Pawn/Animal/NEKO/Angel_east", true);
                                     }
@@ -296,7 +296,7 @@ namespace ExtendTheCat
                                     this.WhitePack = ContentFinder<Texture2D>.Get("Things/Pawn/Animal/NEKO/AngelPack_east", true);
                                     // The new height is random; stage 0 keeps it while moving
                                     // right.
-                                    this.WhitePosition.y = this.rad.Next(180, 300);
+                                    this.WhitePosition.y = this.random.Next(180, 300);
                                     this.WhiteMoveStage = 0;
                                 }
                                 break;
@@ -314,7 +314,7 @@ namespace ExtendTheCat
                                 {
                                     this.BlackCat = ContentFinder<Texture2D>.Get("Things/Pawn/Animal/NEKO/Kuro_west", true);
                                     // About a 30% chance of KuroPack, otherwise AngelPack.
-                                    if (this.rad.Next(0, 100) >= 70)
+                                    if (this.random.Next(0, 100) >= 70)
                                     {
                                         this.BlackPack = ContentFinder<Texture2D>.Get("Things/Pawn/Animal/NEKO/KuroPack_west", true);
                                     }
@@ -322,7 +322,7 @@ namespace ExtendTheCat
                                     {
                                         this.BlackPack = ContentFinder<Texture2D>.Get("Things/Pawn/Animal/NEKO/AngelPack_west", true);
                                     }
-                                    this.BlackPosition.y = this.rad.Next(100, 200);
+                                    this.BlackPosition.y = this.random.Next(100, 200);
                                     this.BlackMoveStage = 1;
                                 }
                                 break;
@@ -333,7 +333,7 @@ namespace ExtendTheCat
                                 {
                                     this.BlackCat = ContentFinder<Texture2D>.Get("Things/Pawn/Animal/NEKO/Kuro_east", true);
                                     this.BlackPack = ContentFinder<Texture2D>.Get("Things/Pawn/Animal/NEKO/AngelPack_east", true);
-                                    this.BlackPosition.y = this.rad.Next(100, 200);
+                                    this.BlackPosition.y = this.random.Next(100, 200);
                                     this.BlackMoveStage = 0;
                                 }
                                 break;
@@ -355,7 +355,7 @@ namespace ExtendTheCat
                                 {
                                     this.MikeCat = ContentFinder<Texture2D>.Get("Things/Pawn/Animal/NEKO/Mike_west", true);
                                     this.MikePack = ContentFinder<Texture2D>.Get("Things/Pawn/Animal/NEKO/AngelPack_west", true);
-                                    this.MikePosYBase = this.rad.Next(200, 400);
+                                    this.MikePosYBase = this.random.Next(200, 400);
                                     this.MikeMoveStage = 1;
                                 }
                                 break;
@@ -366,7 +366,7 @@ namespace ExtendTheCat
                                 {
                                     this.MikeCat = ContentFinder<Texture2D>.Get("Things/Pawn/Animal/NEKO/Mike_east", true);
                                     this.MikePack = ContentFinder<Texture2D>.Get("Things/Pawn/Animal/NEKO/MikePack_east", true);
-                                    this.MikePosYBase = this.rad.Next(200, 400);
+                                    this.MikePosYBase = this.random.Next(200, 400);
                                     this.MikeMoveStage = 0;
                                 }
                                 break;
@@ -383,9 +383,9 @@ namespace ExtendTheCat
                                 if (this.RandomPosition.x <= -190)
                                 {
                                     // Next(0, 11) picks an index from 0 to 10 of the name enum.
-                                    this.RandomCatName = "Things/Pawn/Animal/NEKO/" + ((RandomName)this.rad.Next(0, 11)).ToString() + "_east";
+                                    this.RandomCatName = "Things/Pawn/Animal/NEKO/" + ((RandomName)this.random.Next(0, 11)).ToString() + "_east";
                                     this.RandomCat = ContentFinder<Texture2D>.Get(this.RandomCatName, true);
-                                    this.RandomPosition.y = this.rad.Next(100, 200);
+                                    this.RandomPosition.y = this.random.Next(100, 200);
                                     this.RandomMoveStage = 1;
                                 }
                                 break;
@@ -394,9 +394,9 @@ namespace ExtendTheCat
                                 this.RandomPosition.y -= 0.3f;
                                 if (this.RandomPosition.x >= 670)
                                 {
-                                    this.RandomCatName = "Things/Pawn/Animal/NEKO/" + ((RandomName)this.rad.Next(0, 11)).ToString() + "_west";
+                                    this.RandomCatName = "Things/Pawn/Animal/NEKO/" + ((RandomName)this.random.Next(0, 11)).ToString() + "_west";
                                     this.RandomCat = ContentFinder<Texture2D>.Get(this.RandomCatName, true);
-                                    this.RandomPosition.y = this.rad.Next(350, 500);
+                                    this.RandomPosition.y = this.random.Next(350, 500);
                                     this.RandomMoveStage = 0;
                                 }
                                 break;
@@ -410,15 +410,15 @@ namespace ExtendTheCat
                 if (this.title != null)
                 {
                     Text.Font = GameFont.Small;
-                    Rect rect2 = rect;
-                    rect2.height = TitleHeight;
+                    Rect titleRect = rect;
+                    titleRect.height = TitleHeight;
                     // With a title, the body starts below the 36-pixel title bar plus a 17-pixel
                     // gap.
                     rect.yMin += TitleHeight + 17f;
-                    Widgets.DrawTitleBG(rect2);
-                    rect2.xMin += 9f;
-                    rect2.yMin += 5f;
-                    Widgets.Label(rect2, this.title);
+                    Widgets.DrawTitleBG(titleRect);
+                    titleRect.xMin += 9f;
+                    titleRect.yMin += 5f;
+                    Widgets.Label(titleRect, this.title);
                 }
                 ExC_DrawNode(rect);
             }
@@ -442,10 +442,10 @@ namespace ExtendTheCat
                 float optTotalHeight = 0f;
                 for (int i = 0; i < this.curNode.options.Count; i++)
                 {
-                    Rect rect3 = new Rect(15f, y, rect.width - 30f, 999f);
-                    float num = this.curNode.options[i].OptOnGUI(rect3, this.InteractiveNow);
-                    y += num + 7f;
-                    optTotalHeight += num + 7f;
+                    Rect optionRect = new Rect(15f, y, rect.width - 30f, 999f);
+                    float optionHeight = this.curNode.options[i].OptOnGUI(optionRect, this.InteractiveNow);
+                    y += optionHeight + 7f;
+                    optTotalHeight += optionHeight + 7f;
                 }
                 // The stored height updates only after 400 calls, so the close option appears only
                 // after the intro has played a while.
