@@ -25,13 +25,13 @@ namespace ExtendTheCat
         {
             base.WorldComponentTick();
             // Fires on tick 0 and then every 900000 ticks.
-            if (Find.TickManager.TicksGame % ExC_WorldEvent.SEASON_TICK_COUNT == 0)
+            if (Find.TickManager.TicksGame % SEASON_TICK_COUNT == 0)
             {
                 CommonFunction.CommonFunc.OutputDebugMessage("CheckPets");
                 foreach (Map map in Find.Maps)
                 {
                     // Matches any player pawn whose kind defName contains "ExC_", not only cats.
-                    if (map.mapPawns.AllPawns.Where(pawn => pawn.Faction == Faction.OfPlayer && pawn.kindDef.defName.Contains("ExC_")).Select(pawn => pawn).Count() > 0)
+                    if (map.mapPawns.AllPawns.Where(pawn => pawn.Faction == Faction.OfPlayer && pawn.kindDef.defName.Contains("ExC_")).Count() > 0)
                     {
                         CommonFunction.CommonFunc.OutputDebugMessage("ExecuteQuestScript");
                         QuestUtility.SendLetterQuestAvailable(QuestUtility.GenerateQuestAndMakeAvailable(ExC_DefOf.ExC_OpportunitySite_ItemStash_CatCrystal, 1f));
