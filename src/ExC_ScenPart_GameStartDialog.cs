@@ -28,9 +28,9 @@ namespace ExtendTheCat
         public override void ExposeData()
         {
             base.ExposeData();
-            Scribe_Values.Look<string>(ref this.text, "text", null, false);
-            Scribe_Values.Look<string>(ref this.textKey, "textKey", null, false);
-            Scribe_Defs.Look<SoundDef>(ref this.closeSound, "closeSound");
+            Scribe_Values.Look(ref this.text, "text");
+            Scribe_Values.Look(ref this.textKey, "textKey");
+            Scribe_Defs.Look(ref this.closeSound, "closeSound");
         }
 
         public override void PostGameStart()
