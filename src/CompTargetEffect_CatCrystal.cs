@@ -95,24 +95,24 @@ namespace ExtendTheCat
             }
             // The target is cast to Pawn here; only the name, health and training are carried over
             // to the new pawn, whose own trackers keep pointing at it.
-            Pawn Another = target as Pawn;
-            pawn.Name = Another.Name;
+            Pawn oldPawn = target as Pawn;
+            pawn.Name = oldPawn.Name;
             pawn.health.RemoveAllHediffs();
-            foreach (Hediff hediff in Another.health.hediffSet.hediffs)
+            foreach (Hediff hediff in oldPawn.health.hediffSet.hediffs)
             {
                 hediff.pawn = pawn;
                 pawn.health.AddHediff(hediff, hediff.Part);
             }
             foreach (TrainableDef td in DefDatabase<TrainableDef>.AllDefs)
             {
-                if (Another.training.HasLearned(td))
+                if (oldPawn.training.HasLearned(td))
                 {
                     pawn.training.Train(td, null, true);
                 }
             }
-            IntVec3 pos = Another.Position;
+            IntVec3 pos = oldPawn.Position;
             // The old pawn is destroyed before the new one spawns, freeing the cell for it.
-            Another.Destroy();
+            oldPawn.Destroy();
             GenSpawn.Spawn(pawn, pos, user.Map, WipeMode.FullRefund);
         }
     }
